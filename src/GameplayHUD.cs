@@ -22,7 +22,6 @@ public class GameplayHUD : MonoBehaviour
         }
         else if (goBtn.name == "Save")
         {
-            // Saving writes the board only if the save file already exists.
             GameObject.Find("PlayerManager(Clone)").GetComponent<XMLReader>().WriteToXml();
             SetToast("Your game is Saved");
         }

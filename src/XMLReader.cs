@@ -48,44 +48,40 @@ public class XMLReader : MonoBehaviour
         XmlDocument xmlDoc = new XmlDocument(); // xmlDoc is the new xml document.
         xmlDoc.XmlResolver = null;
 
-        // When the file does not exist, this call only creates an empty one and saves no tokens. A
-        // second save is needed to store the board.
-        if (File.Exists(filePath))
-        {  
-            Debug.Log("==WriteToXml== 1");
-            xmlDoc.Load(filePath);
-            XmlElement elmRoot = xmlDoc.DocumentElement;
-            elmRoot.RemoveAll();
-            XmlElement gamedata = xmlDoc.CreateElement("GameData");
-            for (int iPlayerNo = 0; iPlayerNo < 4; iPlayerNo++)
-            {
-                XmlElement playerelm = xmlDoc.CreateElement("Player");
-                // Color is written 1-based: player index 0 is saved as "1".
-                playerelm.SetAttribute("Color", string.Empty + (iPlayerNo + 1));
-                for (int iTokenNo = 0; iTokenNo < 4; iTokenNo++)
-                {
-                    int iTileNo = gameObject.GetComponent<PlayerManager>().GetPlayer(iPlayerNo).GetComponent<Player>().GetToken(iTokenNo).GetComponent<Token>().PlayerBoardTileNo;
-                    // Tokens still off the board (-1) are not written, so on load they keep their
-                    // starting state.
-                    if (iTileNo >= 0)
-                    {
-                        XmlElement tokenelm = xmlDoc.CreateElement("Token");
-                        tokenelm.SetAttribute("TokenNo", string.Empty + iTokenNo);
-                        tokenelm.SetAttribute("TileOfPlayer", string.Empty + iTileNo);
-                        playerelm.AppendChild(tokenelm);
-                    }
-                }
-                gamedata.AppendChild(playerelm);
-            }
-            elmRoot.AppendChild(gamedata);
-            xmlDoc.Save(filePath);
-        }
-        else
+        // A missing file is first created empty, so the first save stores the board too.
+        if (!File.Exists(filePath))
         {
             StreamWriter sw = File.CreateText(filePath);
             sw.WriteLine("<GameData> </GameData>");
             sw.Close();
         }
+        Debug.Log("==WriteToXml== 1");
+        xmlDoc.Load(filePath);
+        XmlElement elmRoot = xmlDoc.DocumentElement;
+        elmRoot.RemoveAll();
+        XmlElement gamedata = xmlDoc.CreateElement("GameData");
+        for (int iPlayerNo = 0; iPlayerNo < 4; iPlayerNo++)
+        {
+            XmlElement playerelm = xmlDoc.CreateElement("Player");
+            // Color is written 1-based: player index 0 is saved as "1".
+            playerelm.SetAttribute("Color", string.Empty + (iPlayerNo + 1));
+            for (int iTokenNo = 0; iTokenNo < 4; iTokenNo++)
+            {
+                int iTileNo = gameObject.GetComponent<PlayerManager>().GetPlayer(iPlayerNo).GetComponent<Player>().GetToken(iTokenNo).GetComponent<Token>().PlayerBoardTileNo;
+                // Tokens still off the board (-1) are not written, so on load they keep their
+                // starting state.
+                if (iTileNo >= 0)
+                {
+                    XmlElement tokenelm = xmlDoc.CreateElement("Token");
+                    tokenelm.SetAttribute("TokenNo", string.Empty + iTokenNo);
+                    tokenelm.SetAttribute("TileOfPlayer", string.Empty + iTileNo);
+                    playerelm.AppendChild(tokenelm);
+                }
+            }
+            gamedata.AppendChild(playerelm);
+        }
+        elmRoot.AppendChild(gamedata);
+        xmlDoc.Save(filePath);
     }
 
     public void LoadFromXml()
