@@ -149,6 +149,8 @@ public class Token : MonoBehaviour
             if (!mbOnResume)
                 mgoPlayerManager.GetComponent<PlayerManager>().OnMoveCompleted();
         }   
+        else
+            ResetPlayerTileNo();
     }
 
     public void ResetPlayerTileNo()
