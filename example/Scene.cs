@@ -185,7 +185,7 @@ public class Scene
         else if (strCommand == "tap dice")
             return Tap(GameObject.Find("DiceHolder"), "no dice holder is showing");
         else if (strCommand.StartsWith("tap token ") && int.TryParse(strCommand.Substring(10), out iTokenNo) && iTokenNo >= 1 && iTokenNo <= 4)
-            return Tap(YourSeat() == null ? null : YourSeat().GetToken(iTokenNo - 1), "no game is in play");
+            return Tap(Game() == null ? null : YourSeat(Game()).GetToken(iTokenNo - 1), "no game is in play");
         else
             return "unknown command; the commands: " + Commands;
         return null;
@@ -217,9 +217,9 @@ public class Scene
         return go == null ? null : go.GetComponent<PlayerManager>();
     }
 
-    static Player YourSeat()
+    static Player YourSeat(PlayerManager game)
     {
-        return Game() == null ? null : Enumerable.Range(0, 4).Select(i => Game().GetPlayer(i).GetComponent<Player>()).First(p => !p.IsAIPlayer);
+        return Enumerable.Range(0, 4).Select(i => game.GetPlayer(i).GetComponent<Player>()).First(p => !p.IsAIPlayer);
     }
 
     public string Screen()

@@ -265,19 +265,16 @@ namespace UnityEngine
             mTime += FrameStep;
             Time.deltaTime = FrameStep;
             foreach (MonoBehaviour b in mBehaviours.ToList())
-                if (Live(b) && !b.mbAwoken)
-                {
-                    b.mbAwoken = true;
-                    Send(b, "Awake");
-                }
+                Wake(b);
             foreach (MonoBehaviour b in mBehaviours.ToList())
                 if (Live(b) && !b.mbStarted)
                 {
                     b.mbStarted = true;
                     Send(b, "Start");
                 }
-            if (mbMouseDown && Hit(mMousePosition) != null)
-                foreach (Component c in Hit(mMousePosition).gameObject.mComponents.ToList())
+            Collider2D pointed = mbMouseDown ? Hit(mMousePosition) : null;
+            if ((object)pointed != null)
+                foreach (Component c in pointed.gameObject.mComponents.ToList())
                     if (c is MonoBehaviour && Live((MonoBehaviour)c))
                         Send((MonoBehaviour)c, "OnMouseDown");
             SendToAll("Update");
@@ -293,6 +290,15 @@ namespace UnityEngine
                     Kill(call.mTarget);
             mKey = null;
             mbMouseDown = false;
+        }
+
+        static void Wake(MonoBehaviour b)
+        {
+            if (Live(b) && !b.mbAwoken)
+            {
+                b.mbAwoken = true;
+                Send(b, "Awake");
+            }
         }
 
         // Only the behaviours that were active when the pass began, and still are, get the message.
@@ -362,12 +368,8 @@ namespace UnityEngine
                 for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         f.SetValue(c, Remap(f.GetValue(c), map));
-            foreach (Component c in made)
-                if (c is MonoBehaviour && Live((MonoBehaviour)c) && !((MonoBehaviour)c).mbAwoken)
-                {
-                    ((MonoBehaviour)c).mbAwoken = true;
-                    Send((MonoBehaviour)c, "Awake");
-                }
+            foreach (MonoBehaviour b in made.OfType<MonoBehaviour>())
+                Wake(b);
             return copy;
         }
 
