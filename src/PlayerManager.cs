@@ -151,7 +151,9 @@ public class PlayerManager : MonoBehaviour {
 			AdsManager.Instance.ShowInterestitial ();
 		}
 
-		if (Input.GetKeyDown (KeyCode.Space)) {
+		// Space passes the turn only before the throw, so no running throw, move or delayed turn
+		// change is left to land on the next seat.
+		if (Input.GetKeyDown (KeyCode.Space) && this.PlayerState == PlayerState.eReadyToThrow) {
 			NextPlayerTurn ();
 		}
 
