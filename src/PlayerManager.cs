@@ -20,6 +20,8 @@ public class PlayerManager : MonoBehaviour {
 	int[] miDiceValue = new int[2];
 	public int miCurrentPlayerNo = 1;
 	bool mbSamePlayerAgain = false;
+	// Seats in game met in a row that have no move, every token being home.
+	int miNoMovePlayerCount = 0;
 
 	GameObject mgoBoardManager;
 
@@ -274,12 +276,14 @@ public class PlayerManager : MonoBehaviour {
 			{
 				Debug.Log ("CheckDiceCanBeRolled=3==" + isDiceRerollAvailable);
 
-				// Skipping a seat recurses through NextPlayerTurn, so if no seat in game can ever
-				// move this call never returns.
-				NextPlayerTurn();
+				// Skipping a seat recurses through NextPlayerTurn until a seat can move; once four
+				// seats in game in a row could not, none can, and the turns stop here.
+				if (++miNoMovePlayerCount < 4)
+					NextPlayerTurn();
 			}
 			else
 			{
+				miNoMovePlayerCount = 0;
 				if(mgoPlayerArray[miCurrentPlayerNo - 1].GetComponent<Player>().IsAIPlayer)
 				{
 					// Computer seats roll at once; the human instead taps the dice holder in

@@ -203,9 +203,11 @@ public class GameTests
         Run("click Restart", "wait 0.3");
         Assert.True(Shows("GameplayHUD"));
         Assert.Equal(new[] { -1, -1, -1, -1 }, Tiles(1));
+        // With only your seat in game, the turn after your win finds no seat that can move.
+        PlayerPrefs.SetInt("OppnonentNo", 0);
         Run("click Home", "click Resume", "wait 0.2");
         Game.SetDiceValue(1);
-        Run("tap token 4", "click Menu");
+        Run("tap token 4", "wait 1.1", "click Menu");
         Assert.True(Shows("MainMenu"));
         Assert.False(Shows("BoardManager(Clone)"));
     }
