@@ -162,7 +162,7 @@ public class PlayerManager : MonoBehaviour {
 		// Touch to Roll Dice
 		if(Input.GetMouseButtonDown(0))
 		{
-			Vector2 touchPos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D hit = Physics2D.Raycast(touchPos, Vector2.zero);
 			if (hit.collider != null && hit.collider.name == "DiceHolder")
 			{
