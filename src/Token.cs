@@ -125,7 +125,7 @@ public class Token : MonoBehaviour
         // The count is shown only when more than one token shares the spot. A count of 1 or 0
         // shows blank text.
         if (iVal > 1)
-            _goTokenCount.GetComponent<TextMesh>().text = string.Empty + iVal;
+            _goTokenCount.GetComponent<TextMesh>().text = iVal.ToString();
         else
             _goTokenCount.GetComponent<TextMesh>().text = string.Empty;
     }

@@ -64,7 +64,7 @@ public class XMLReader : MonoBehaviour
         {
             XmlElement playerelm = xmlDoc.CreateElement("Player");
             // Color is written 1-based: player index 0 is saved as "1".
-            playerelm.SetAttribute("Color", string.Empty + (iPlayerNo + 1));
+            playerelm.SetAttribute("Color", (iPlayerNo + 1).ToString());
             for (int iTokenNo = 0; iTokenNo < 4; iTokenNo++)
             {
                 int iTileNo = gameObject.GetComponent<PlayerManager>().GetPlayer(iPlayerNo).GetComponent<Player>().GetToken(iTokenNo).GetComponent<Token>().PlayerBoardTileNo;
@@ -73,8 +73,8 @@ public class XMLReader : MonoBehaviour
                 if (iTileNo >= 0)
                 {
                     XmlElement tokenelm = xmlDoc.CreateElement("Token");
-                    tokenelm.SetAttribute("TokenNo", string.Empty + iTokenNo);
-                    tokenelm.SetAttribute("TileOfPlayer", string.Empty + iTileNo);
+                    tokenelm.SetAttribute("TokenNo", iTokenNo.ToString());
+                    tokenelm.SetAttribute("TileOfPlayer", iTileNo.ToString());
                     playerelm.AppendChild(tokenelm);
                 }
             }
