@@ -130,11 +130,11 @@ public class Token : MonoBehaviour
             _goTokenCount.GetComponent<TextMesh>().text = string.Empty;
     }
 
-    public void MoveToken(int iTileCount, int iTokenNo, bool mbOnResume = false)
+    public void MoveToken(int iTileCount, int iTokenNo, bool bOnResume = false)
     {
         // A resumed game skips the turn check and OnMoveCompleted, so loading tokens does not
         // advance turns.
-        if (mgoPlayerManager.GetComponent<PlayerManager>().CurrentPlayerNo != miTokenOfPlayerNo && !mbOnResume)
+        if (mgoPlayerManager.GetComponent<PlayerManager>().CurrentPlayerNo != miTokenOfPlayerNo && !bOnResume)
             return;
         
         miNoofTilesTobeMoved = iTileCount;
@@ -146,7 +146,7 @@ public class Token : MonoBehaviour
         if (miPlayerBoardTileNo < 53)
         {
             transform.parent.gameObject.GetComponent<Player>().MoveToken(iTempTokenTileNo, miNoofTilesTobeMoved, iTokenNo, miPlayerBoardTileNo);
-            if (!mbOnResume)
+            if (!bOnResume)
                 mgoPlayerManager.GetComponent<PlayerManager>().OnMoveCompleted();
         }   
         else
